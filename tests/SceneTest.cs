@@ -12,6 +12,7 @@ public abstract class SceneTest : IDisposable
 {
 	protected List<string> log = new List<string>();
 	protected PlayerController player;
+	protected SkillsController skills;
 	string folder = Directory.CreateTempSubdirectory().FullName;
 	
 	protected SceneTest()
@@ -26,13 +27,29 @@ public abstract class SceneTest : IDisposable
 		if( data != null )
 			File.WriteAllText( Path.Combine( folder, "GameData.xml" ), "<GameData>" + data + "</GameData>" );
 		player = Scene.Load();
+		skills = player.GetComponent<SkillsController>();
 		if( begin )
 			player.paused = false;
+	}
+	
+	protected GameData Data
+	{
+		get { return GameObject.FindWithTag( "GameDataManager" ).GetComponent<GameDataManager>().gameData; }
 	}
 	
 	protected void Frames( int count )
 	{
 		Scene.Frames( count );
+	}
+	
+	protected void TouchAt( float x, float y )
+	{
+		Input.touches = new Touch[] { new Touch { position = new Vector2( x, y ), phase = TouchPhase.Began } };
+	}
+	
+	protected bool Playing( string music )
+	{
+		return GameObject.Find( music ).GetComponent<AudioSource>().isPlaying;
 	}
 	
 	void OnLog( string message, string stackTrace, LogType type )
