@@ -39,9 +39,7 @@ public static class Program
 	
 	static void Run( string[] words )
 	{
-		Input.axes.Clear();
-		Input.keys.Clear();
-		Input.touches = new Touch[0];
+		Input.Release();
 		int frames = 1;
 		switch( words[0] )
 		{

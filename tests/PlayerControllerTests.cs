@@ -27,7 +27,7 @@ public class PlayerControllerTests : SceneTest
 		Assert.False( GameObject.Find( "GunMesh2" ).GetComponent<SkinnedMeshRenderer>().enabled );
 		player.paused = false;
 		player.SendMessage( "ApplyDamage", 40f );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( 120 / 160f, player.healthBar.sliderValue, 3 );
 	}
 	
@@ -36,19 +36,19 @@ public class PlayerControllerTests : SceneTest
 	{
 		Start();
 		Input.axes["Horizontal"] = 1;
-		Frames( 30 );
+		Scene.Frames( 30 );
 		Assert.Equal( 2.5f, player.transform.position.x, 3 );
 		Assert.True( player.transform.localScale.x < 0 );
 		Assert.Equal( 2, player.currentDistance );
 		Input.axes["Horizontal"] = -1;
-		Frames( 90 );
+		Scene.Frames( 90 );
 		Assert.InRange( player.transform.position.x, -2f, -1.9f );
 		Assert.True( player.transform.localScale.x > 0 );
 		Assert.Equal( 0, player.currentDistance );
 		Assert.Equal( 2, player.stageMaxDistance );
 		Input.axes.Clear();
 		log.Clear();
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( new[] { "BroadcastMessage CrossFadeClip has no receiver! (Player, idle)" }, log );
 	}
 	
@@ -57,13 +57,13 @@ public class PlayerControllerTests : SceneTest
 	{
 		Start();
 		TouchAt( 100, 100 );
-		Frames( 3 );
+		Scene.Frames( 3 );
 		Assert.Equal( -0.25f, player.transform.position.x, 3 );
 		TouchAt( 300, 100 );
-		Frames( 6 );
+		Scene.Frames( 6 );
 		Assert.Equal( 0.25f, player.transform.position.x, 3 );
 		TouchAt( 700, 100 );
-		Frames( 3 );
+		Scene.Frames( 3 );
 		Assert.Equal( 0.25f, player.transform.position.x, 3 );
 	}
 	
@@ -72,10 +72,10 @@ public class PlayerControllerTests : SceneTest
 	{
 		Start();
 		Input.keys.Add( "k" );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Contains( "SendMessage Fire has no receiver! (Gun1, 2)", log );
 		Input.axes["Horizontal"] = 1;
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Contains( "SendMessage Fire has no receiver! (Gun1, 1)", log );
 		player.SendMessage( "Fire0" );
 		Assert.Contains( "SendMessage Fire0 has no receiver! (Gun1)", log );
@@ -86,7 +86,7 @@ public class PlayerControllerTests : SceneTest
 	{
 		Start();
 		Input.keys.Add( "3" );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( 2, player.currentWeapon );
 		for( int i = 1; i <= 4; i++ )
 			Assert.Equal( i == 3, GameObject.Find( "GunMesh" + i ).GetComponent<SkinnedMeshRenderer>().enabled );
@@ -112,7 +112,7 @@ public class PlayerControllerTests : SceneTest
 		player.SendMessage( "OverheatOn" );
 		Assert.Equal( 1.2f, marker.position.y );
 		Input.axes["Horizontal"] = 1;
-		Frames( 10 );
+		Scene.Frames( 10 );
 		Assert.Equal( player.transform.position.x, marker.position.x );
 		player.SendMessage( "OverheatOff" );
 		Assert.Equal( 10, marker.position.y );
@@ -124,13 +124,13 @@ public class PlayerControllerTests : SceneTest
 		Start();
 		player.SendMessage( "ApplyDamage", 30f );
 		Input.axes["Horizontal"] = 1;
-		Frames( 3 );
+		Scene.Frames( 3 );
 		Assert.Equal( 0.7f, player.healthBar.sliderValue, 3 );
 		Assert.Equal( 3 * 1.5f / 30, player.transform.position.x, 3 );
 		Assert.Contains( "BroadcastMessage ChangeColor has no receiver! (Player, " + Color.red + ")", log );
-		Frames( 4 );
+		Scene.Frames( 4 );
 		float x = player.transform.position.x;
-		Frames( 3 );
+		Scene.Frames( 3 );
 		Assert.Equal( x + 3 * 2.5f / 30, player.transform.position.x, 3 );
 		Assert.Contains( "BroadcastMessage ChangeColor has no receiver! (Player, " + Color.white + ")", log );
 	}
@@ -161,11 +161,11 @@ public class PlayerControllerTests : SceneTest
 		Start();
 		player.SendMessage( "ApplyDamage", 50f );
 		player.SendMessage( "ResetHealth" );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( 0.8f, player.healthBar.sliderValue, 3 );
 		player.SendMessage( "ApplyDamage", 5f );
 		player.SendMessage( "ResetHealth" );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( 1f, player.healthBar.sliderValue, 3 );
 	}
 	
@@ -175,19 +175,19 @@ public class PlayerControllerTests : SceneTest
 		Start();
 		player.howto = true;
 		player.transform.position = new Vector3( 90, 0, 0 );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.False( player.levelClear );
 		
 		Start();
 		player.transform.position = new Vector3( 90, 0, 0 );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.True( player.paused && player.levelClear );
 		Assert.Equal( 2, Data.level );
 		Assert.Contains( "SendMessage ShowRank has no receiver! (StageClearMenu)", log );
-		Frames( 25 );
+		Scene.Frames( 25 );
 		Assert.True( player.transform.position.x > 91 );
 		Assert.DoesNotContain( "SendMessage RemoveTarget has no receiver! (CameraShake)", log );
-		Frames( 10 );
+		Scene.Frames( 10 );
 		Assert.Contains( "SendMessage RemoveTarget has no receiver! (CameraShake)", log );
 		Assert.Contains( "SendMessage SaveMoneyRecord has no receiver! (Player)", log );
 	}
@@ -197,11 +197,11 @@ public class PlayerControllerTests : SceneTest
 	{
 		Start();
 		skills.SendMessage( "BulletTime" );
-		Frames( 30 );
+		Scene.Frames( 30 );
 		player.SendMessage( "ApplyDamage", 100f );
 		player.SendMessage( "ApplyDamage", 1f );
 		player.SendMessage( "ResetStatus" );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.False( player.paused );
 		Assert.True( Playing( "Music" ) );
 		Assert.Equal( 1f, player.healthBar.sliderValue );
@@ -219,7 +219,7 @@ public class PlayerControllerTests : SceneTest
 	{
 		Start( "<endLessScene>true</endLessScene><endLessSceneDistance0>300</endLessSceneDistance0><endLessSceneDistance1>200</endLessSceneDistance1><endLessSceneDistance2>100</endLessSceneDistance2>" );
 		player.transform.position = new Vector3( distance + 0.5f, 0, 0 );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		player.SendMessage( "GameOver" );
 		Assert.Contains( "SendMessage SaveMoneyRecord has no receiver! (Player)", log );
 		Start( null );

@@ -37,11 +37,6 @@ public abstract class SceneTest : IDisposable
 		get { return GameObject.FindWithTag( "GameDataManager" ).GetComponent<GameDataManager>().gameData; }
 	}
 	
-	protected void Frames( int count )
-	{
-		Scene.Frames( count );
-	}
-	
 	protected void TouchAt( float x, float y )
 	{
 		Input.touches = new Touch[] { new Touch { position = new Vector2( x, y ), phase = TouchPhase.Began } };

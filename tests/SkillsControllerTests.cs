@@ -16,19 +16,19 @@ public class SkillsControllerTests : SceneTest
 		Assert.True( Playing( "BulletTimeMusic" ) );
 		Assert.True( GameObject.Find( "BulletTimeButtonSprite" ).GetComponent<UISpriteAnimation>().enabled );
 		Assert.NotNull( GameObject.Find( "LevelLoadFade" ) );
-		Frames( 10 );
+		Scene.Frames( 10 );
 		Assert.Null( GameObject.Find( "LevelLoadFade" ) );
 		
 		GameObject.Find( "BulletTimeButtonSprite" ).GetComponent<UISprite>().spriteName = "BT_Push0005";
 		Input.keysDown.Add( KeyCode.H );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( 1f, Time.timeScale );
 		Assert.Equal( 0, skills.skillStatus );
 		Assert.Equal( Color.white, skills.theLight.color );
 		Assert.Equal( "BT_Push0001", GameObject.Find( "BulletTimeButtonSprite" ).GetComponent<UISprite>().spriteName );
 		skills.SendMessage( "BulletTime" );
 		Assert.Equal( 0, skills.skillStatus );
-		Frames( Cooldown );
+		Scene.Frames( Cooldown );
 		skills.SendMessage( "BulletTime" );
 		Assert.Equal( 1, skills.skillStatus );
 	}
@@ -44,12 +44,12 @@ public class SkillsControllerTests : SceneTest
 		Assert.Contains( "SendMessage EnableChronosphere has no receiver! (Enemy1)", log );
 		Assert.Contains( "SendMessage EnableChronosphere has no receiver! (Enemy2)", log );
 		Assert.Contains( "SendMessage EnableChronosphere has no receiver! (Pool)", log );
-		Frames( Cooldown );
+		Scene.Frames( Cooldown );
 		skills.SendMessage( "BulletTime" );
 		Assert.Equal( 1, skills.skillStatus );
 		Assert.Equal( 0.2f, Time.timeScale );
 		Assert.Contains( "SendMessage DisableChronosphere has no receiver! (Pool)", log );
-		Frames( Cooldown );
+		Scene.Frames( Cooldown );
 		skills.SendMessage( "Chronosphere" );
 		Assert.Equal( 2, skills.skillStatus );
 		Assert.Equal( 1f, Time.timeScale );
@@ -62,21 +62,21 @@ public class SkillsControllerTests : SceneTest
 	{
 		Start( "<bullet_time_level>4</bullet_time_level><chronosphere_level>2</chronosphere_level>" );
 		skills.SendMessage( "BulletTime" );
-		Frames( 30 );
+		Scene.Frames( 30 );
 		Assert.Equal( ( 150 - 43 * 0.2f ) / 150, skills.skillBar.sliderValue, 3 );
-		Frames( 540 );
+		Scene.Frames( 540 );
 		Assert.Equal( 0, skills.skillStatus );
 		Assert.Equal( 1f, Time.timeScale );
 		float bar = skills.skillBar.sliderValue;
-		Frames( 30 );
+		Scene.Frames( 30 );
 		Assert.Equal( bar + 2 / 150f, skills.skillBar.sliderValue, 3 );
 		skills.SendMessage( "BulletTime" );
 		Assert.Equal( 0, skills.skillStatus );
 		skills.SendMessage( "ResetSkillPoints" );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( 1f, skills.skillBar.sliderValue );
 		skills.SendMessage( "Chronosphere" );
-		Frames( 30 );
+		Scene.Frames( 30 );
 		Assert.Equal( ( 150 - 42 ) / 150f, skills.skillBar.sliderValue, 3 );
 	}
 	
@@ -85,17 +85,17 @@ public class SkillsControllerTests : SceneTest
 	{
 		Start();
 		skills.SendMessage( "BulletTime" );
-		Frames( Cooldown );
+		Scene.Frames( Cooldown );
 		Input.keysDown.Add( KeyCode.Space );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( 0, skills.skillStatus );
-		Frames( Cooldown );
+		Scene.Frames( Cooldown );
 		skills.SendMessage( "BulletTime" );
 		TouchAt( 100, 400 );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( 1, skills.skillStatus );
 		TouchAt( 480, 384 );
-		Frames( 1 );
+		Scene.Frames( 1 );
 		Assert.Equal( 0, skills.skillStatus );
 	}
 	
@@ -104,16 +104,16 @@ public class SkillsControllerTests : SceneTest
 	{
 		Start();
 		skills.SendMessage( "BulletTime" );
-		Frames( 30 );
+		Scene.Frames( 30 );
 		skills.SendMessage( "DisableSkill", true );
 		Assert.Equal( 0, skills.skillStatus );
 		Assert.Equal( 1f, Time.timeScale );
-		Frames( Cooldown );
+		Scene.Frames( Cooldown );
 		skills.SendMessage( "BulletTime" );
 		skills.SendMessage( "Chronosphere" );
 		Assert.Equal( 0, skills.skillStatus );
 		skills.SendMessage( "DisableSkill", false );
-		Frames( Cooldown );
+		Scene.Frames( Cooldown );
 		Assert.Equal( 1f, skills.skillBar.sliderValue );
 		skills.SendMessage( "Chronosphere" );
 		Assert.Equal( 2, skills.skillStatus );

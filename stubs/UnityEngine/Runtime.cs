@@ -38,6 +38,15 @@ namespace UnityEngine
 		{
 			return keysDown.Contains( key );
 		}
+		
+		/// <summary>Not Unity's API: the host lets go of every axis, key and touch.</summary>
+		public static void Release()
+		{
+			axes.Clear();
+			keys.Clear();
+			keysDown.Clear();
+			touches = new Touch[0];
+		}
 	}
 	
 	public static class Application
@@ -88,10 +97,7 @@ namespace UnityEngine
 			Time.time = 0;
 			Time.deltaTime = 0;
 			Time.timeScale = 1;
-			Input.axes.Clear();
-			Input.keys.Clear();
-			Input.keysDown.Clear();
-			Input.touches = new Touch[0];
+			Input.Release();
 		}
 		
 		/// <summary>One frame of the given real seconds: Start where due, Update, the coroutines that are due, LateUpdate.</summary>
