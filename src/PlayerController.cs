@@ -122,7 +122,7 @@ public class PlayerController : MonoBehaviour
 			objectDistance = 160;
 		}
 		else if( level < 100 ) {
-			objectDistance = Mathf.FloorToInt(level/5) * 50;
+			objectDistance = level/5 * 50;
 		}
 		else {
 			objectDistance = 999;
@@ -141,7 +141,7 @@ public class PlayerController : MonoBehaviour
 		characterSpeed = normalSpeed;
 		
 		mainCamera = GameObject.FindWithTag("MainCamera").camera;
-		thisTransform = GetComponent(typeof(Transform)) as Transform;
+		thisTransform = GetComponent<Transform>();
 
 		GameObject stone = GameObject.FindWithTag("FireButton");
 		buttonScript = stone.GetComponent<UIButtonMessage>();
@@ -186,7 +186,7 @@ public class PlayerController : MonoBehaviour
 		if( paused )
 			return;
 
-		currentDistance = (int)Mathf.Floor(thisTransform.position.x);
+		currentDistance = Mathf.FloorToInt(thisTransform.position.x);
 		if( currentDistance < 0 )
 			currentDistance = 0;
 		
@@ -370,13 +370,13 @@ public class PlayerController : MonoBehaviour
 		OverheatOff();
 		for( int i = 0; i < InitiatePlayer.WeaponSum; i++ )
 		{
-			SkinnedMeshRenderer gun = playerWeapons[i].GetChild(0).GetComponentInChildren(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
-			Barrel bur = playerWeapons[i].GetChild(0).GetComponentInChildren(typeof(Barrel)) as Barrel;
-			RailgunScript railgun = playerWeapons[i].GetChild(0).GetComponent(typeof(RailgunScript)) as RailgunScript;
+			SkinnedMeshRenderer gun = playerWeapons[i].GetChild(0).GetComponentInChildren<SkinnedMeshRenderer>();
+			Barrel bur = playerWeapons[i].GetChild(0).GetComponentInChildren<Barrel>();
+			RailgunScript railgun = playerWeapons[i].GetChild(0).GetComponent<RailgunScript>();
 			SkinnedMeshRenderer bur2 = null;
 			if( railgun )
 			{
-				bur2 = railgun.gameObject.GetComponentInChildren(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
+				bur2 = railgun.gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
 			}
 			
 			if( i == index )
@@ -413,7 +413,7 @@ public class PlayerController : MonoBehaviour
 		if( paused )
 			return;
 		
-		WeaponController wc = playerWeapons[0].GetChild(0).GetComponent(typeof(WeaponController)) as WeaponController;
+		WeaponController wc = playerWeapons[0].GetChild(0).GetComponent<WeaponController>();
 		// The chosen weapon decides whether holding the fire button repeats.
 		buttonScript.repeat = wc.repeatBtn;
 		flashButton.position = weapon1Button.position + new Vector3( 0.02f,0,0.02f);
@@ -425,7 +425,7 @@ public class PlayerController : MonoBehaviour
 	{
 		if( paused )
 			return;
-		WeaponController wc = playerWeapons[1].GetChild(0).GetComponent(typeof(WeaponController)) as WeaponController;
+		WeaponController wc = playerWeapons[1].GetChild(0).GetComponent<WeaponController>();
 		buttonScript.repeat = wc.repeatBtn;
 		flashButton.position = weapon2Button.position + new Vector3( 0.02f,0,0.02f);
 		currentWeapon = 1;
@@ -436,7 +436,7 @@ public class PlayerController : MonoBehaviour
 	{
 		if( paused )
 			return;
-		WeaponController wc = playerWeapons[2].GetChild(0).GetComponent(typeof(WeaponController)) as WeaponController;
+		WeaponController wc = playerWeapons[2].GetChild(0).GetComponent<WeaponController>();
 		buttonScript.repeat = wc.repeatBtn;
 		flashButton.position = weapon3Button.position + new Vector3( 0.02f,0,0.02f);
 		currentWeapon = 2;
@@ -447,7 +447,7 @@ public class PlayerController : MonoBehaviour
 	{
 		if( paused )
 			return;
-		WeaponController wc = playerWeapons[3].GetChild(0).GetComponent(typeof(WeaponController)) as WeaponController;
+		WeaponController wc = playerWeapons[3].GetChild(0).GetComponent<WeaponController>();
 		buttonScript.repeat = wc.repeatBtn;
 		flashButton.position = weapon4Button.position + new Vector3( 0.02f,0,0.02f);
 		currentWeapon = 3;

@@ -93,11 +93,11 @@ public class SkillsController : MonoBehaviour
 	    centerTopSceen = mainCamera.camera.WorldToScreenPoint(centerTop.position);
 		centerBottomSceen = mainCamera.camera.WorldToScreenPoint(centerBottom.position);
 		
-		bulletTimeButtonAn = bulletTimeButton.GetComponentInChildren(typeof(UISpriteAnimation)) as UISpriteAnimation;
-		chronoButtonAn = chronosphereButton.GetComponentInChildren(typeof(UISpriteAnimation)) as UISpriteAnimation;
+		bulletTimeButtonAn = bulletTimeButton.GetComponentInChildren<UISpriteAnimation>();
+		chronoButtonAn = chronosphereButton.GetComponentInChildren<UISpriteAnimation>();
 		
-		bulletTimeButtonSp = bulletTimeButton.GetComponentInChildren(typeof(UISprite)) as UISprite;
-		chronoButtonSp = chronosphereButton.GetComponentInChildren(typeof(UISprite)) as UISprite;
+		bulletTimeButtonSp = bulletTimeButton.GetComponentInChildren<UISprite>();
+		chronoButtonSp = chronosphereButton.GetComponentInChildren<UISprite>();
 		
 		pool = GameObject.Find("Pool");
 		

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine (the engine is not rebuilt): objects, components and messages,
 // only the members this project calls, behaving as Unity documents them.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -49,22 +48,17 @@ namespace UnityEngine
 		
 		public T GetComponent<T>() where T : Component
 		{
-			return GetComponent( typeof(T) ) as T;
-		}
-		
-		public Component GetComponent( Type type )
-		{
-			return components.Find( type.IsInstanceOfType );
+			return components.Find( component => component is T ) as T;
 		}
 		
 		/// <summary>This object first, then its children depth first.</summary>
-		public Component GetComponentInChildren( Type type )
+		public T GetComponentInChildren<T>() where T : Component
 		{
-			Component found = GetComponent( type );
+			T found = GetComponent<T>();
 			foreach( Transform child in transform.children )
 			{
 				if( found == null )
-					found = child.gameObject.GetComponentInChildren( type );
+					found = child.gameObject.GetComponentInChildren<T>();
 			}
 			return found;
 		}
@@ -131,14 +125,9 @@ namespace UnityEngine
 			return gameObject.GetComponent<T>();
 		}
 		
-		public Component GetComponent( Type type )
+		public T GetComponentInChildren<T>() where T : Component
 		{
-			return gameObject.GetComponent( type );
-		}
-		
-		public Component GetComponentInChildren( Type type )
-		{
-			return gameObject.GetComponentInChildren( type );
+			return gameObject.GetComponentInChildren<T>();
 		}
 		
 		public void SendMessage( string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver )

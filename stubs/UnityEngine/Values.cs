@@ -62,7 +62,6 @@ namespace UnityEngine
 	
 	public static class Mathf
 	{
-		public static float Floor( float f ) { return (float)Math.Floor( f ); }
 		public static int FloorToInt( float f ) { return (int)Math.Floor( f ); }
 	}
 	
