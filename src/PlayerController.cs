@@ -143,8 +143,7 @@ public class PlayerController : MonoBehaviour
 		mainCamera = GameObject.FindWithTag("MainCamera").camera;
 		thisTransform = GetComponent<Transform>();
 
-		GameObject stone = GameObject.FindWithTag("FireButton");
-		buttonScript = stone.GetComponent<UIButtonMessage>();
+		buttonScript = GameObject.FindWithTag("FireButton").GetComponent<UIButtonMessage>();
 
 		weapon1Button = GameObject.Find("Weapon1Button").transform;
 		weapon2Button  = GameObject.Find( "Weapon2Button").transform;
