@@ -58,7 +58,7 @@ public class PlayerController : MonoBehaviour
 	private Vector3 directionScreenRange;
 	
 	private Camera mainCamera;
-	private float getShot;
+	private float hurtEndTime;
 
 	private bool highPerformance;
 	[HideInInspector]
@@ -201,8 +201,8 @@ public class PlayerController : MonoBehaviour
 			stageMaxDistance = currentDistance;	
 		}
 		
-		// The hurt speed doubles as the hurt flag. getShot is 0.2 s after the latest hit.
-		if( characterSpeed == hurtSpeed && Time.time > getShot )
+		// The hurt speed doubles as the hurt flag. hurtEndTime is 0.2 s after the latest hit.
+		if( characterSpeed == hurtSpeed && Time.time > hurtEndTime )
         {
             BroadcastMessage( "ChangeColor", Color.white );
             characterSpeed = normalSpeed;
@@ -370,37 +370,37 @@ public class PlayerController : MonoBehaviour
 		for( int i = 0; i < InitiatePlayer.WeaponSum; i++ )
 		{
 			SkinnedMeshRenderer gun = playerWeapons[i].GetChild(0).GetComponentInChildren<SkinnedMeshRenderer>();
-			Barrel bur = playerWeapons[i].GetChild(0).GetComponentInChildren<Barrel>();
+			Barrel barrel = playerWeapons[i].GetChild(0).GetComponentInChildren<Barrel>();
 			RailgunScript railgun = playerWeapons[i].GetChild(0).GetComponent<RailgunScript>();
-			SkinnedMeshRenderer bur2 = null;
+			SkinnedMeshRenderer railgunRenderer = null;
 			if( railgun )
 			{
-				bur2 = railgun.gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
+				railgunRenderer = railgun.gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
 			}
 			
 			if( i == index )
 			{
 				gun.enabled = true;	
-				if( bur )
+				if( barrel )
 				{
-					bur.renderer.enabled = true;		
+					barrel.renderer.enabled = true;		
 				}
-				if( bur2 )
+				if( railgunRenderer )
 				{
-					bur2.enabled = true;	
+					railgunRenderer.enabled = true;	
 				}
 				playerWeapons[i].GetChild(0).SendMessage("EnableLaserSight", SendMessageOptions.DontRequireReceiver);
 			}
 			else
 			{
 				gun.enabled = false;	
-				if( bur )
+				if( barrel )
 				{
-					bur.renderer.enabled = false;		
+					barrel.renderer.enabled = false;		
 				}
-				if( bur2 )
+				if( railgunRenderer )
 				{
-					bur2.enabled = false;	
+					railgunRenderer.enabled = false;	
 				}
 				playerWeapons[i].GetChild(0).SendMessage("DisableLaserSight", SendMessageOptions.DontRequireReceiver);
 			}
@@ -491,12 +491,12 @@ public class PlayerController : MonoBehaviour
 			
 			// Only a hit outside the current hurt window flashes red. Every hit extends the window
 			// to 0.2 s from now.
-			if( Time.time > getShot )
+			if( Time.time > hurtEndTime )
 	        {
 	            BroadcastMessage( "ChangeColor", Color.red );
 	        }
 	        
-	        getShot = Time.time + 0.2f;
+	        hurtEndTime = Time.time + 0.2f;
 	        characterSpeed = hurtSpeed;
 
 		}
